@@ -4,7 +4,6 @@ using UnityEngine;
 
 using EduUtils.Events;
 using EduUtils.Interface;
-using EduUtils.Interface.DLCSystem;
 using EduUtils.Interface.CapitolInterface;
 using EduUtils.Interface.Navigation;
 using EduUtils.Interface.InterfacePlayList;

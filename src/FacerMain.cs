@@ -6,7 +6,6 @@ using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using EduUtils.Interface;
-using EduUtils.Interface.DificultyLevelPackage;
 using UnityEngine;
 
 using EduUtils.Events;

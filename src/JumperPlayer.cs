@@ -5,6 +5,7 @@ using UnityEngine;
 using EduUtils.Sound;
 using EduUtils.Common;
 using EduUtils.Interface.Events;
+using InterfacePlayList = EduUtils.Interface.InterfacePlayList;
 
 public class JumperPlayer : MainGameScript {
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using EduUtils.GameUtil;
 using EduUtils.Interface;
 using DG.Tweening;
-using UnityEngine.UI;
 using EduUtils.Visual;
 using EduUtils.Sound;
 

@@ -8,7 +8,6 @@ using EduUtils.Interface;
 using EduUtils.Sound;
 using EduUtils.Visual;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class MainDressCode : MainGameScript
 {

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SelbeRio.GameUtil;
-using SelbeRio.Interface;
-using SelbeRio.Visual;
-using SelbeRio.Events;
-using SelbeRio.Sound;
+using EduUtils.GameUtil;
+using EduUtils.Interface;
+using EduUtils.Visual;
+using EduUtils.Events;
+using EduUtils.Sound;
 using DG.Tweening;
 
 public class Crush : MainGameScript

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SelbeRio.GameUtil;
+using EduUtils.GameUtil;
 
 public abstract class CrushCandyElement : MonoBehaviour
 {

@@ -136,7 +136,7 @@ public class MemoryGame : MainGameScript
             {
                 return;
             }
-            if (thisCard.state == MemoryCard.CardState.BACK)
+            if (thisCard.state == MemoryCard.CardState.FLIP_SIDE)
             {
                 selectedCards.Add(thisCard);
                 clickedAlready.Add(targetGameObject);
