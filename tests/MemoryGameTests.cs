@@ -15,10 +15,9 @@ public class MemoryGameTests
         return null;
     }
 
-    [Fact]
-    public void PlayerMatchesEveryPairAndWrongPairsFlipBack()
+    // Plays the three levels as a player who remembers what clicks revealed; returns the wrong pairs that flipped back.
+    public static int PlayToEnd()
     {
-        Play.Start("MemoryGame");
         int wrongPairs = 0;
         for (int level = 0; level < 3; level++)
         {
@@ -49,8 +48,15 @@ public class MemoryGameTests
             }
         }
         Assert.True(Play.Until(() => Play.Over, 5));
+        return wrongPairs;
+    }
+
+    [Fact]
+    public void PlayerMatchesEveryPairAndWrongPairsFlipBack()
+    {
+        Play.Start("MemoryGame");
+        Assert.True(PlayToEnd() > 0);
         Assert.Equal("SUCCESS", Play.Result);
-        Assert.True(wrongPairs > 0);
         Assert.Empty(Play.Exceptions);
     }
 }
