@@ -190,7 +190,7 @@ public class FacerMain : MainGameScript
     /// called when a face change. attach a mouse event on the new active child of the face;
     private void faceCurrentChildChange(ObjectSequence target, UInt32 index)
     {
-        target.gameObject.AddComponent<MouseEventSystem>().MouseEvent += faceMouseEvent;
+        target.CurrentChild.AddComponent<MouseEventSystem>().MouseEvent += faceMouseEvent;
     }
 
     private void targetMouseClick(GameObject target, MouseEventType type)
