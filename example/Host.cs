@@ -27,19 +27,22 @@ public static class Host
         {
             case "quit": return false;
             case "show": Console.Write(Show()); break;
-            case "wait" when w.Length == 2: StandIn.Run(Num(w[1])); break;
-            case "key" when w.Length == 3: Key(Enum.Parse<KeyCode>(w[1]), Num(w[2])); break;
-            case "click" when w.Length == 3: Click(new Vector3(Num(w[1]), Num(w[2]))); break;
-            case "click" when w.Length == 2:
-                GameObject go = Find(w[1]);
-                if (go == null) Console.WriteLine("no such object: " + w[1]); else Click(go);
+            case "wait" when w.Length == 2 && Num(w[1], out float seconds): StandIn.Run(seconds); break;
+            case "key" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode key) && Num(w[2], out float held): Key(key, held); break;
+            case "click" when w.Length == 3 && Num(w[1], out float x) && Num(w[2], out float y):
+                Click(new Vector3(x, y));
+                break;
+            case "click" when w.Length > 1:
+                string name = line.Trim().Substring(5).Trim();
+                GameObject go = Find(name);
+                if (go == null) Console.WriteLine("no such object: " + name); else Click(go);
                 break;
             default: Console.WriteLine("unknown command: " + line); break;
         }
         return true;
     }
 
-    static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    static bool Num(string s, out float n) { return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out n); }
 
     // An active object by path (a/b/c from a root) or by name (the first one found, breadth first).
     public static GameObject Find(string name)

@@ -422,7 +422,7 @@ namespace UnityEngine
             foreach (Collider2D c in Colliders())
             {
                 var b = c.Bounds();
-                if (Math.Abs(p.x - b.c.x) > b.h.x || Math.Abs(p.y - b.c.y) > b.h.y) continue;
+                if (Math.Abs(p.x - b.c.x) >= b.h.x || Math.Abs(p.y - b.c.y) >= b.h.y) continue;
                 if (best == null || c.transform.position.z <= best.transform.position.z) best = c;
             }
             return best;
