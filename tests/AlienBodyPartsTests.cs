@@ -34,10 +34,10 @@ public class AlienBodyPartsTests
             Assert.Equal(voice + "Dressed", alien.GetComponent<ObjectSequence>().CurrentChild.name);
             Play.Wait(4.7f);
         }
+        Assert.True(Play.Until(() => Enumerable.Range(0, 6).All(i => Seq(i).CurrentChildIndex % 2 == 1), 5));
+        Assert.NotNull(Play.Find("life1"));
         Assert.True(Play.Until(() => Play.Over, 5));
         Assert.Equal("SUCCESS", Play.Result);
-        Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(1u, Seq(i).CurrentChildIndex % 2));
-        Assert.NotNull(Play.Find("life1"));
         Assert.Empty(Play.Exceptions);
     }
 

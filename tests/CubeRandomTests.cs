@@ -44,9 +44,9 @@ public class CubeRandomTests
                 Assert.True(Play.Until(() => Near(Play.Find("obstacle"), "traseu"), 2));
             }
         }
+        Assert.NotNull(Play.Find("lives/life2"));
         Assert.True(Play.Until(() => Play.Over, 15));
         Assert.Equal("SUCCESS", Play.Result);
-        Assert.NotNull(Play.Find("lives/life2"));
         Assert.Empty(Play.Exceptions);
     }
 

@@ -17,10 +17,11 @@ public class MainToothTests
     // Clicks the food, then the zone; true if the food went into the zone.
     static bool Put(GameObject food, string zone)
     {
+        Vector3 at = Play.Find(zone).transform.position;
         Play.Click(food);
         Play.Click(zone);
         Play.Wait(1);
-        return Vector3.Distance(food.transform.position, Play.Find(zone).transform.position) < 2.5f;
+        return Vector3.Distance(food.transform.position, at) < 2.5f;
     }
 
     [Fact]

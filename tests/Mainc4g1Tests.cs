@@ -55,10 +55,10 @@ public class Mainc4g1Tests
         for (int i = 0; i < 3; i++)
         {
             Assert.False(Play.Over);
+            Assert.Equal(0, Depth(3));
             Play.Click(Shape(Depth(1) + 1));
         }
         Assert.Equal("FAIL", Play.Result);
-        Assert.Equal(0, Depth(3));
         Assert.Empty(Play.Exceptions);
     }
 }
