@@ -28,7 +28,10 @@ public static class Host
             case "quit": return false;
             case "show": Console.Write(Show()); break;
             case "wait" when w.Length == 2 && Num(w[1], out float seconds): StandIn.Run(seconds); break;
-            case "key" when w.Length == 3 && Enum.TryParse(w[1], out KeyCode key) && Num(w[2], out float held): Key(key, held); break;
+            case "key" when w.Length == 3 && Num(w[2], out float held):
+                KeyCode[] keys = w[1].Split('+').Select(k => Enum.TryParse(k, out KeyCode c) ? c : KeyCode.None).ToArray();
+                if (keys.Contains(KeyCode.None)) Console.WriteLine("no such key: " + w[1]); else Key(held, keys);
+                break;
             case "click" when w.Length == 3 && Num(w[1], out float x) && Num(w[2], out float y):
                 Click(new Vector3(x, y));
                 break;
@@ -73,11 +76,14 @@ public static class Host
         StandIn.Frame();
     }
 
-    public static void Key(KeyCode key, float seconds)
+    public static void Key(KeyCode key, float seconds) { Key(seconds, key); }
+
+    // Holds the keys together (`key LeftControl+H 0.1` from the command line).
+    public static void Key(float seconds, params KeyCode[] keys)
     {
-        StandIn.Hold(key, true);
+        foreach (KeyCode key in keys) StandIn.Hold(key, true);
         StandIn.Run(seconds);
-        StandIn.Hold(key, false);
+        foreach (KeyCode key in keys) StandIn.Hold(key, false);
         StandIn.Frame();
     }
 
