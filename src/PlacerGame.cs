@@ -192,7 +192,7 @@ public class PlacerGame : MainGameScript {
 				//is it area
 				if (this.askedArea == Area.GREEN_EXTERIOR || this.askedArea == Area.YELLOW_INTERIOR) {
 					//we should be in first two columns
-					if (pos.y < 3)
+					if (pos.y < 2)
 						good = true;
 				} else {
 					//we should be in last two columns
