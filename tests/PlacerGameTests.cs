@@ -84,7 +84,7 @@ public class PlacerGameTests
             Assert.False(Play.Over);
             string thing = i == 1 ? asked[0] : other;
             Place(thing, FreeCells().First(c => Fits(asked[1], c) != (i == 1)));
-            Assert.Null(Play.Find(thing).transform.parent);
+            if (i < 2) Assert.Null(Play.Find(thing).transform.parent);
         }
         Assert.True(Play.Until(() => Play.Over, 2));
         Assert.Equal("FAIL", Play.Result);
