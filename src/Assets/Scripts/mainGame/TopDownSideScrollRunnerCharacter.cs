@@ -20,7 +20,10 @@ public class TopDownSideScrollRunnerCharacter : MonoBehaviour {
 	public bool goRight;
 
 	void Start () {
-		
+		upArrow.GetOrAddComponent<MouseEventSystem>().MouseEvent += upMouseEvent;
+		downArrow.GetOrAddComponent<MouseEventSystem>().MouseEvent += downMouseEvent;
+		rightArrow.GetOrAddComponent<MouseEventSystem>().MouseEvent += rightMouseEvent;
+		leftArrow.GetOrAddComponent<MouseEventSystem>().MouseEvent += leftMouseEvent;
 	}
 
 	private void leftMouseEvent(GameObject target, EduUtils.Events.MouseEventType type){
