@@ -87,7 +87,7 @@ public static class Host
         StandIn.Frame();
     }
 
-    // The screen, in text: each active object with its path, position, ObjectSequence index and the sprite it shows (when not named after it).
+    // The screen, in text: each active object with its path, position, ObjectSequence index and the sprite it shows (when not named after it) or hidden.
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -102,7 +102,7 @@ public static class Host
         Vector3 p = t.position;
         ObjectSequence seq = t.GetComponent<ObjectSequence>();
         SpriteRenderer art = t.GetComponent<SpriteRenderer>();
-        string sprite = art != null && art.enabled && art.sprite != null && art.sprite.name != t.name ? " sprite " + art.sprite.name : "";
+        string sprite = art == null ? "" : !art.enabled ? " hidden" : art.sprite != null && art.sprite.name != t.name ? " sprite " + art.sprite.name : "";
         text.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}){3}{4}", path, p.x, p.y, seq == null ? "" : " seq " + seq.CurrentChildIndex, sprite));
         foreach (Transform child in t) Show(child, path + "/", text);
     }
