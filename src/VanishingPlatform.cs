@@ -30,6 +30,14 @@ public class VanishingPlatform : Platform {
 		colorEffect._ColorG = -0.24f;
 		colorEffect._ColorB = -1f;
 	}
+	public override void addPlayer(JumperPlayer player) {
+		base.addPlayer(player);
+		if (func3 != null) return;
+		burnEffect = gameObject.AddComponent<_2dxFX_DestroyedFX>();
+		func1 = (doTween1 = DOTween.To(setRed, colorEffect._ColorR, 1f, vanishAfter)).Kill;
+		func2 = (doTween2 = DOTween.To(setGreen, colorEffect._ColorG, -1f, vanishAfter)).Kill;
+		func3 = (doTween3 = DOTween.To(setDestroyed, 0f, 1f, 1f).SetDelay(vanishAfter).OnComplete(destroyDone)).Kill;
+	}
 	void setRed(float val) {
 		colorEffect._ColorR = val;
 	}

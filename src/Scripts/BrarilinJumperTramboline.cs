@@ -30,6 +30,8 @@ public class Trabuline : MonoBehaviour
                 this.character.canMove = true;
                 this.character.GetComponent<Rigidbody2D>().isKinematic = false;
                 this.character.addJump();
+                this.character.leftArrow.SetActive(true);
+                this.character.rightArrow.SetActive(true);
                 sManager.Play(clickFXClip);
                 this.sprite.CurrentChildIndex = 1;
                 this.boxCollider.enabled = false;
