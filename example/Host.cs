@@ -76,8 +76,6 @@ public static class Host
         StandIn.Frame();
     }
 
-    public static void Key(KeyCode key, float seconds) { Key(seconds, key); }
-
     // Holds the keys together (`key LeftControl+H 0.1` from the command line).
     public static void Key(float seconds, params KeyCode[] keys)
     {

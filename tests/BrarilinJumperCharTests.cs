@@ -25,10 +25,10 @@ public class BrarilinJumperCharTests
         for (int i = 0; i < 6; i++) Play.Click("rightArrow");
         Assert.Equal(3, Character.position.x, 2);
         Assert.True(Play.Until(() => Character.position.y > 4, 2));
-        Host.Key(KeyCode.A, 0.24f);
+        Host.Key(0.24f, KeyCode.A);
         Assert.Equal(-3, Character.position.x, 2);
         Assert.True(Play.Until(() => Character.position.y > 8, 2));
-        Host.Key(KeyCode.RightArrow, 0.12f);
+        Host.Key(0.12f, KeyCode.RightArrow);
         Assert.True(Play.Until(() => Play.Over, 2));
         Assert.Equal("SUCCESS", Play.Result);
         Assert.Equal(new[] { "clickFX", "goodFX", "goodFX", "goodFX" }, Play.Sounds[1..]);

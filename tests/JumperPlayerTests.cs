@@ -11,7 +11,7 @@ public class JumperPlayerTests
     // (null: game over).
     static string Jump(bool space = false)
     {
-        if (space) Host.Key(KeyCode.Space, 0.02f); else Host.Click(new Vector3(3, 2));
+        if (space) Host.Key(0.02f, KeyCode.Space); else Host.Click(new Vector3(3, 2));
         Assert.True(Play.Until(() => Player.parent == null, 1));
         Assert.True(Play.Until(() => Play.Over || Player.parent != null, 10));
         return Play.Over ? null : Player.parent.name;

@@ -205,7 +205,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value.Fixed; } }
 
         public Vector3 position
         {
