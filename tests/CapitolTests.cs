@@ -21,8 +21,13 @@ public class CapitolTests
         Play.Click("play");
         Assert.Equal("MemoryGame", Application.loadedLevelName);
 
+        Assert.True(Play.Until(() => Play.Find("SoundManager") != null, 1));
+        AudioSource[] sounds = Play.Find("SoundManager").GetComponents<AudioSource>();
+        Assert.Contains(sounds, s => s.loop && s.isPlaying);
+
         MemoryGameTests.PlayToEnd();
         Assert.True(Play.Until(() => Application.loadedLevelName == "Capitol" && Play.Find("chapter0") != null, 1));
+        Assert.DoesNotContain(sounds, s => s != null && s.isPlaying);
         IndicatorOn("Crush");
         Assert.Empty(Play.Exceptions);
     }

@@ -56,6 +56,11 @@ public class MainPuzzleTests
                 Play.Click(place);
                 Play.Wait(0.3f);
                 Assert.True(Vector3.Distance(place.transform.position, piece.transform.position) < 0.01f);
+                if (piece == pieces[0])
+                {
+                    Play.Click(place);
+                    Assert.Equal("badFX", Play.Sounds.Last());
+                }
             }
         }
         Assert.True(Play.Until(() => Play.Over, 5));

@@ -166,7 +166,7 @@ namespace EduUtils.Sound
             layers.Add(new SoundLayer("VOICE"));
         }
 
-        // the holder of the AudioSources; it survives scene loads and is made again if destroyed
+        // the holder of the AudioSources; it belongs to the scene and is made again after a load
         internal static SoundDriver Driver
         {
             get
@@ -174,7 +174,6 @@ namespace EduUtils.Sound
                 if (driver == null)
                 {
                     GameObject holder = new GameObject("SoundManager");
-                    Object.DontDestroyOnLoad(holder);
                     driver = holder.AddComponent<SoundDriver>();
                 }
                 return driver;

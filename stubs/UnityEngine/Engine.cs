@@ -255,7 +255,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in objects.ToArray())
             {
-                if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
+                if (go.transform.parent == null) DestroyNow(go);
             }
             triggers.Clear();
             collisions.Clear();

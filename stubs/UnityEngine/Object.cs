@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         string objectName = "";
         internal bool destroyed;
-        internal bool keepOnLoad;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -36,12 +35,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { if (obj != null) Engine.toDestroy.Add(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target is Component c ? c.gameObject : target as GameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-        }
 
         public static T FindObjectOfType<T>() where T : Object
         {

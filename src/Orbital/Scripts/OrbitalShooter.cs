@@ -234,7 +234,7 @@ public class OrbitalShooter : MainGameScript
 			NumberRange currentRange = new NumberRange(timeRandom.randomRule.getLastBlock() - 1, timeRandom.randomRule.getLastBlock() + 1);
 			foreach (GameObject alreadyOnOrbit in orbit)
 			{
-				if (currentRange.verify(Mathf.RoundToInt(alreadyOnOrbit.GetComponent<DOTweenPath>().GetTween().Elapsed())))
+				if (currentRange.verify(Mathf.RoundToInt(alreadyOnOrbit.GetComponent<DOTweenPath>().GetTween().Elapsed(false))))
 				{
 					running = false;
 				}

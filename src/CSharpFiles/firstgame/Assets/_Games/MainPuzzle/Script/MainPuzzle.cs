@@ -659,6 +659,7 @@ public class MainPuzzle : MainGameScript
 
                     clickedAlready.Add(currPiece.transform);
                     currPiece.transform.DOMove(target.transform.position, 0.2f);
+                    curNr = null;
                     sManager.Play(goodFXClip);
 
                     stepCount++;
