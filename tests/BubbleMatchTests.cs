@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using EduUtils.Visual;
@@ -24,7 +25,7 @@ public class BubbleMatchTests
             var now = Bubbles();
             // two resting bubbles of one kind that can be merged, with no other bubble over them
             var resting = now.Where(b => before.Contains(b) && b.kind % 4 != 3 && b.kind < 8
-                && now.All(o => o.go == b.go || Mathf.Max(Mathf.Abs(o.at.x - b.at.x), Mathf.Abs(o.at.y - b.at.y)) >= 0.4f));
+                && now.All(o => o.go == b.go || Math.Max(Math.Abs(o.at.x - b.at.x), Math.Abs(o.at.y - b.at.y)) >= 0.4f));
             var pair = resting.GroupBy(b => b.kind).FirstOrDefault(g => g.Count() > 1);
             if (pair != null)
             {

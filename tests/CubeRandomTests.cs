@@ -6,16 +6,13 @@ public class CubeRandomTests
 {
     static GameObject[] Cubes { get { return Enumerable.Range(0, 6).Select(q => Play.Find("cube" + q)).ToArray(); } }
 
-    // The picture a cube shows: its visible child's name.
-    static string Shown(GameObject cube) { return cube.transform.Cast<Transform>().First(c => c.gameObject.activeSelf).name; }
-
     static bool Near(GameObject go, string point) { return Vector3.Distance(go.transform.position, Play.Find(point).transform.position) < 0.01f; }
 
     // Waits for the voice after the first `heard` sounds to name a picture that a cube shows.
     static string Voice(int heard)
     {
         string word = null;
-        Assert.True(Play.Until(() => (word = Play.Sounds.Skip(heard).FirstOrDefault(s => Cubes.Any(c => Shown(c) == s))) != null, 15));
+        Assert.True(Play.Until(() => (word = Play.Sounds.Skip(heard).FirstOrDefault(s => Cubes.Any(c => Play.Shown(c).name == s))) != null, 15));
         return word;
     }
 
@@ -32,7 +29,7 @@ public class CubeRandomTests
                 Play.Click("reloadSound");
                 Assert.Equal(word, Voice(heard));
             }
-            GameObject cube = Cubes.First(c => Shown(c) == word);
+            GameObject cube = Cubes.First(c => Play.Shown(c).name == word);
             int before = Play.Sounds.Length;
             Play.Click(cube);
             Assert.Equal(new[] { "goodFX" }, Play.Sounds.Skip(before));
@@ -55,7 +52,7 @@ public class CubeRandomTests
     {
         Play.Start("CubeRandom", seed: 5);
         string word = Voice(0);
-        GameObject[] wrong = Cubes.Where(c => Shown(c) != word).ToArray();
+        GameObject[] wrong = Cubes.Where(c => Play.Shown(c).name != word).ToArray();
         Play.Click(wrong[0]);
         Play.Click(wrong[0]);
         Assert.Null(Play.Find("lives/life2"));

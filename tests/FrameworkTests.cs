@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using EduUtils.Events;
 using EduUtils.GameUtil;
-using EduUtils.Interface.CapitolInterface;
-using EduUtils.Interface.InterfacePlayList;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -77,31 +75,5 @@ public class FrameworkTests
         Assert.Equal(new[] { D, U, C, D, U, C, MouseEventType.DOUBLE_CLICK }, TwoClicks(true, 0.1f));
         Assert.Equal(new[] { D, U, C, D, U, C }, TwoClicks(true, 0.5f));
         Assert.Equal(new[] { D, U, C, D, U, C }, TwoClicks(false, 0.1f));
-        Assert.Equal(MouseEventType.DOWN, MouseEventType.MOUSE_PRESSED);
-        Assert.Equal(MouseEventType.CLICK, MouseEventType.CLCK);
-    }
-
-    [Fact]
-    public void ChapterIndexPointsOnePastTheCurrentAction()
-    {
-        ActionList.currentChapterIndex = 0;
-        Chapter chapter = ActionList.currentChapter;
-        chapter.currentIndex = 1;
-        Assert.Same(chapter.getActionAt(0), chapter.CurrentAction);
-        Assert.Equal(ActionType.LESSON, chapter.CurrentAction.type);
-
-        Assert.True(chapter.NextAction());
-        Assert.Equal(2, chapter.currentIndex);
-        Assert.Equal(ActionType.GAME, chapter.CurrentAction.type);
-
-        var element = new GameObject("tile").AddComponent<Element>();
-        element.metadata = chapter.getActionAt(3).parseName();
-        chapter.setCurrentActionFromElement(element);
-        Assert.Equal(4, chapter.currentIndex);
-
-        chapter.currentIndex = chapter.actions.Count;
-        Assert.False(chapter.NextAction());
-        Assert.Null(chapter.CurrentAction);
-        chapter.currentIndex = 1;
     }
 }

@@ -10,11 +10,6 @@ public class MainC5G2Tests
         return Enumerable.Range(0, n).Count(i => Play.Find(group + i) != null);
     }
 
-    static string Shown(string name)
-    {
-        return Play.Find(name).transform.Cast<Transform>().First(f => f.gameObject.activeSelf).name;
-    }
-
     [Fact]
     public void PlayerAddsTheTwoGroupsEveryRoundInEasyAndHard()
     {
@@ -25,12 +20,12 @@ public class MainC5G2Tests
             for (; rounds < 8 && !Play.Over; rounds++)
             {
                 int first = Trees("first", 9), second = Trees("second", 2), sum = first + second;
-                Assert.Equal(first.ToString(), Shown("number1"));
-                Assert.Equal(second.ToString(), Shown("number2"));
+                Assert.Equal(first.ToString(), Play.Shown(Play.Find("number1")).name);
+                Assert.Equal(second.ToString(), Play.Shown(Play.Find("number2")).name);
                 Assert.Null(Play.Find("number3"));
                 Play.Click("key" + sum);
                 Play.Wait(1.5f);
-                Assert.Equal(sum.ToString(), Shown("number3"));
+                Assert.Equal(sum.ToString(), Play.Shown(Play.Find("number3")).name);
                 Assert.Equal(sum, Trees("third", 10));
                 Play.Wait(0.6f);
             }

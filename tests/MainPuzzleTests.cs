@@ -21,8 +21,6 @@ public class MainPuzzleTests
         return StandIn.Roots.Where(g => g.activeInHierarchy && name(g.name)).ToArray();
     }
 
-    static int Lives { get { return Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); } }
-
     [Fact]
     public void PlayerPicksTheNamedPictureAndPutsItsPiecesBackThreeTimes()
     {
@@ -77,7 +75,7 @@ public class MainPuzzleTests
         GameObject[] wrong = Shown(n => int.TryParse(n, out int i) && n != named);
         for (int i = 0; i < 3; i++)
         {
-            Assert.Equal(3 - i, Lives);
+            Assert.Equal(3 - i, Play.Lives);
             Play.Click(wrong[i]);
         }
         Assert.True(Play.Until(() => Play.Over, 2));

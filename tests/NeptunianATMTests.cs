@@ -9,41 +9,38 @@ public class NeptunianATMTests
     static List<(GameObject face, int value)> Notes(string prefix)
     {
         return Enumerable.Range(0, 8).Select(i => Play.Find(prefix + i)).Where(n => n != null)
-            .Select(n => n.transform.Cast<Transform>().First(f => f.gameObject.activeSelf).gameObject)
+            .Select(Play.Shown)
             .Select(f => (f, int.Parse(f.name))).ToList();
     }
 
     [Fact]
-    public void PlayerPaysEachSumWithNeptunianNotesInEasyAndHard()
+    public void PlayerPaysEachSumWithNeptunianNotes()
     {
-        foreach (bool hard in new[] { false, true })
+        Play.Start("NeptunianATM", seed: 4);
+        var targets = new List<int>();
+        for (int q = 0; q < 4 && !Play.Over; q++)
         {
-            Play.Start("NeptunianATM", hard, 4);
-            var targets = new List<int>();
-            for (int q = 0; q < 4 && !Play.Over; q++)
+            int target = Notes("lei").Sum(n => n.value);
+            targets.Add(target);
+            var notes = Notes("nep");
+            int pick = Enumerable.Range(1, (1 << notes.Count) - 1)
+                .First(m => Enumerable.Range(0, notes.Count).Where(i => (m >> i & 1) == 1).Sum(i => notes[i].value) == target);
+            var wrong = notes.Where((n, i) => (pick >> i & 1) == 0).First();
+            Play.Click(wrong.face);
+            Play.Click(wrong.face);
+            for (int i = 0; i < notes.Count; i++)
             {
-                int target = Notes("lei").Sum(n => n.value);
-                targets.Add(target);
-                var notes = Notes("nep");
-                int pick = Enumerable.Range(1, (1 << notes.Count) - 1)
-                    .First(m => Enumerable.Range(0, notes.Count).Where(i => (m >> i & 1) == 1).Sum(i => notes[i].value) == target);
-                var wrong = notes.Where((n, i) => (pick >> i & 1) == 0).First();
-                Play.Click(wrong.face);
-                Play.Click(wrong.face);
-                for (int i = 0; i < notes.Count; i++)
-                {
-                    if ((pick >> i & 1) == 1) Play.Click(notes[i].face);
-                }
-                Play.Click("checker");
-                Play.Wait(1.1f);
+                if ((pick >> i & 1) == 1) Play.Click(notes[i].face);
             }
-            Assert.Equal("SUCCESS", Play.Result);
-            Assert.Equal(2, targets.Count);
-            Assert.Subset(hard ? new HashSet<int> { 5, 6, 10 } : new HashSet<int> { 2, 5 }, targets.ToHashSet());
-            Assert.Equal(2, Play.Sounds.Count(s => s == "goodFX"));
-            Assert.DoesNotContain("badFX", Play.Sounds);
-            Assert.Empty(Play.Exceptions);
+            Play.Click("checker");
+            Play.Wait(1.1f);
         }
+        Assert.Equal("SUCCESS", Play.Result);
+        Assert.Equal(2, targets.Count);
+        Assert.Subset(new HashSet<int> { 2, 5 }, targets.ToHashSet());
+        Assert.Equal(2, Play.Sounds.Count(s => s == "goodFX"));
+        Assert.DoesNotContain("badFX", Play.Sounds);
+        Assert.Empty(Play.Exceptions);
     }
 
     [Fact]

@@ -14,8 +14,6 @@ public class NumbersForHousesTests
 
     static bool At(GameObject go, GameObject place) { return Vector3.Distance(go.transform.position, place.transform.position) < 0.01f; }
 
-    static int Lives() { return Play.Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
-
     [Fact]
     public void PlayerFillsTheBubblesCountingUpEasyAndDownHard()
     {
@@ -30,7 +28,7 @@ public class NumbersForHousesTests
             foreach (GameObject circle in order)
             {
                 Assert.False(Play.Over);
-                Assert.Equal(3, Lives());
+                Assert.Equal(3, Play.Lives);
                 Play.Click(circle);
                 GameObject bubble = bubbles[k++];
                 Assert.True(Play.Until(() => At(circle, bubble), 3));
@@ -52,11 +50,11 @@ public class NumbersForHousesTests
         Play.Click(circles[2]);
         Play.Wait(1);
         Assert.Equal(start, circles[2].transform.position);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Play.Lives);
         Play.Click(circles[0]);
         Assert.True(Play.Until(() => At(circles[0], Shown("bubble")[0]), 3));
         Play.Click(circles[2]);
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Play.Lives);
         Assert.False(Play.Over);
         Play.Click(circles[3]);
         Assert.Equal("FAIL", Play.Result);

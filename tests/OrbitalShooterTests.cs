@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,7 +11,7 @@ public class OrbitalShooterTests
     // or nearer than it and close to the line of fire.
     static bool InTheWay(Vector3 p, Vector3 to)
     {
-        float u = Mathf.Clamp01((p.x * to.x + p.y * to.y) / (to.x * to.x + to.y * to.y));
+        float u = Math.Clamp((p.x * to.x + p.y * to.y) / (to.x * to.x + to.y * to.y), 0, 1);
         return Vector3.Distance(p, to) < 1 || p.magnitude < to.magnitude && Vector3.Distance(p, to * u) < 1.2f;
     }
 

@@ -55,12 +55,11 @@ public class PlacerGameTests
         return Listen();
     }
 
-    // An area of the first two columns (its marker left of the middle) refuses the middle column (x 0).
+    // An area of the first two columns (its marker left of the middle, as seed 2 asks) refuses the middle column (x 0).
     [Fact]
     public void PlayerPutsEachAskedObjectWhereTheVoiceSaysButNotInTheMiddleColumn()
     {
-        string[] asked = ToTheAreaQuestion(0);
-        for (int seed = 1; seed < 20 && Play.Find(asked[1]).transform.position.x > 0; seed++) asked = ToTheAreaQuestion(seed);
+        string[] asked = ToTheAreaQuestion(2);
         Assert.True(Play.Find(asked[1]).transform.position.x < 0);
         Place(asked[0], FreeCells().First(c => Mathf.Abs(c.position.x) < 0.5f));
         Assert.Equal("badFX", Play.Sounds.Last());

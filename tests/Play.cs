@@ -34,6 +34,9 @@ public static class Play
     public static GameObject Find(string name) { return Host.Find(name); }
     public static void Click(string name) { Host.Click(Host.Find(name)); }
     public static void Click(GameObject go) { Host.Click(go); }
+    // The child that shows (the active one), and how many lives still show.
+    public static GameObject Shown(GameObject go) { return go.transform.Cast<Transform>().First(c => c.gameObject.activeSelf).gameObject; }
+    public static int Lives { get { return Find("lives").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); } }
     public static void Wait(float seconds) { StandIn.Run(seconds); }
 
     // Runs frames until the condition holds; false if it never did within the time.

@@ -33,7 +33,7 @@ public class TreeCounterTests
                     Assert.Null(Play.Find(shown));
                     int n = Asked();
                     Play.Click("key" + n);
-                    Assert.Equal(n.ToString(), Play.Find(shown).transform.Cast<Transform>().First(f => f.gameObject.activeSelf).name);
+                    Assert.Equal(n.ToString(), Play.Shown(Play.Find(shown)).name);
                     total = n;
                 }
                 Assert.True(total <= (hard ? 10 : 5));

@@ -36,7 +36,7 @@ namespace EduUtils.Events
     // mouse events on the Collider2D of its GameObject
     public class MouseEventSystem : GenericMouseEvent<GameObject>
     {
-        private const float DoubleClickTime = 0.3f;
+        private const float DOUBLE_CLICK_TIME = 0.3f;
 
         public bool hasDoubleClick;
         private float lastClickTime = float.NegativeInfinity;
@@ -54,7 +54,7 @@ namespace EduUtils.Events
         private void OnMouseUpAsButton()
         {
             RaiseMouseEvent(gameObject, MouseEventType.CLICK);
-            if (hasDoubleClick && Time.time - lastClickTime <= DoubleClickTime)
+            if (hasDoubleClick && Time.time - lastClickTime <= DOUBLE_CLICK_TIME)
             {
                 lastClickTime = float.NegativeInfinity;
                 RaiseMouseEvent(gameObject, MouseEventType.DOUBLE_CLICK);

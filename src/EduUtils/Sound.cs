@@ -7,35 +7,35 @@ namespace EduUtils.Sound
     // a registered AudioClip, found by its name
     public class SoundClip
     {
-        internal AudioClip Clip;
-        internal SoundLayer Layer;
+        internal AudioClip clip;
+        internal SoundLayer layer;
 
         internal SoundClip(AudioClip clip, SoundLayer layer)
         {
-            Clip = clip;
-            Layer = layer;
+            this.clip = clip;
+            this.layer = layer;
         }
 
         public float Length
         {
-            get { return Clip.length; }
+            get { return clip.length; }
         }
     }
 
     public class SoundLayer
     {
-        internal string Name;
+        internal string name;
         public float Volume = 1f;
-        internal List<SoundClip> Clips = new List<SoundClip>();
+        internal List<SoundClip> clips = new List<SoundClip>();
 
         internal SoundLayer(string name)
         {
-            Name = name;
+            this.name = name;
         }
 
         public SoundClip getSoundByName(string name)
         {
-            return Clips.Find(c => c.Clip.name == name);
+            return clips.Find(c => c.clip.name == name);
         }
     }
 
@@ -196,14 +196,14 @@ namespace EduUtils.Sound
 
         public SoundLayer getLayerByName(string name)
         {
-            return layers.Find(l => l.Name == name);
+            return layers.Find(l => l.name == name);
         }
 
         public SoundClip addSound(AudioClip clip, string layerName)
         {
             SoundLayer layer = getLayerByName(layerName);
             SoundClip sound = new SoundClip(clip, layer);
-            layer.Clips.Add(sound);
+            layer.clips.Add(sound);
             return sound;
         }
 
@@ -211,15 +211,15 @@ namespace EduUtils.Sound
         {
             foreach (AudioClip clip in clips)
             {
-                addSound(clip, layer.Name);
+                addSound(clip, layer.name);
             }
         }
 
         public AudibleSound Play(SoundClip clip)
         {
             AudioSource source = Driver.gameObject.AddComponent<AudioSource>();
-            source.clip = clip.Clip;
-            source.volume = clip.Layer.Volume;
+            source.clip = clip.clip;
+            source.volume = clip.layer.Volume;
             source.Play();
             return new AudibleSound(clip, source);
         }

@@ -7,12 +7,11 @@ namespace DG.Tweening
     public class DOTweenPath : MonoBehaviour
     {
         // Set by the scene: world waypoints (the start position is waypoint 0 and is not listed), seconds per loop,
-        // loops (-1 = forever), whether it plays at once, and the ease.
+        // loops (-1 = forever) and whether it plays at once; the ease is Linear.
         public List<Vector3> wps = new List<Vector3>();
         public float duration = 1;
         public int loops = 1;
         public bool autoPlay = true;
-        public Ease easeType = Ease.Linear;
 
         Tween tween;
 
@@ -20,7 +19,7 @@ namespace DG.Tweening
         {
             tween = new PathTweener(transform, wps.ToArray(), duration, true)
             {
-                loops = loops == 0 ? 1 : loops, ease = easeType, autoKill = false, playing = autoPlay
+                loops = loops == 0 ? 1 : loops, ease = Ease.Linear, autoKill = false, playing = autoPlay
             };
         }
 

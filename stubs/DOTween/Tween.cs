@@ -13,9 +13,9 @@ namespace DG.Tweening
     public delegate void TweenCallback<in T>(T value);
 
     public enum Ease { Linear, OutQuad, OutCubic, OutBounce }
-    public enum PathType { Linear, CatmullRom, CubicBezier }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Full3D, TopDown2D }
+    public enum RotateMode { Fast }
 
     public abstract class Tween
     {

@@ -54,12 +54,11 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        [SerializeField] Vector2 boxSize = new Vector2(1, 1), boxOffset;
+        [SerializeField] Vector2 boxSize = new Vector2(1, 1);
 
         public Vector2 size { get { return boxSize; } set { boxSize = value; } }
-        public Vector2 offset { get { return boxOffset; } set { boxOffset = value; } }
-        internal override Vector2 LocalMin() { return boxOffset - boxSize * 0.5f; }
-        internal override Vector2 LocalMax() { return boxOffset + boxSize * 0.5f; }
+        internal override Vector2 LocalMin() { return boxSize * -0.5f; }
+        internal override Vector2 LocalMax() { return boxSize * 0.5f; }
     }
 
     public class CircleCollider2D : Collider2D
@@ -156,20 +155,20 @@ namespace UnityEngine
     // The audio device: a sound that plays prints one line.
     public class AudioSource : Behaviour
     {
-        float started = float.NegativeInfinity;
+        float playedAt = float.NegativeInfinity;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1;
-        public bool isPlaying { get { return clip != null && (Time.time - started < clip.length || loop && started > float.NegativeInfinity); } }
+        public bool isPlaying { get { return clip != null && (Time.time - playedAt < clip.length || loop && playedAt > float.NegativeInfinity); } }
 
         public void Play()
         {
-            started = Time.time;
+            playedAt = Time.time;
             Console.WriteLine("sound: " + (clip == null ? "none" : clip.name));
         }
 
-        public void Stop() { started = float.NegativeInfinity; }
+        public void Stop() { playedAt = float.NegativeInfinity; }
     }
 
     public class Animator : Behaviour
@@ -220,12 +219,12 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [SerializeField] internal float duration = 1;
-        float started = float.NegativeInfinity;
+        float playedAt = float.NegativeInfinity;
 
         public bool enableEmission { get; set; } = true;
-        public bool isPlaying { get { return Time.time - started < duration; } }
+        public bool isPlaying { get { return Time.time - playedAt < duration; } }
         public bool IsAlive() { return isPlaying; }
-        public void Play() { started = Time.time; }
+        public void Play() { playedAt = Time.time; }
 
         void Awake() { Play(); }
     }

@@ -56,7 +56,6 @@ namespace UnityEngine
         [SerializeField] bool active = true;
         readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -211,7 +210,7 @@ namespace UnityEngine
             set { localRot = _parent == null ? value.Fixed : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         internal Vector3 lossyScale { get { return _parent == null ? localScl : Vector3.Scale(_parent.lossyScale, localScl); } }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
