@@ -56,7 +56,6 @@ namespace UnityEngine
         [SerializeField] bool active = true;
         readonly Transform _transform;
 
-
         public GameObject(string name)
         {
             this.name = name;
