@@ -45,7 +45,7 @@ public class Platform : MonoBehaviour {
 			if (isLoadingScreen != null) {
 				shouldLookForLoader = false;
 				foundLoader = true;
-				DOTween.Pause(this.gameObject);
+				DOTween.Pause(this.transform);
 				return;
 			}
 		} else {
@@ -54,7 +54,7 @@ public class Platform : MonoBehaviour {
 				var isLoadingScreen = FindObjectOfType<LoadingScreen>();
 				if (isLoadingScreen == null) {
 					foundLoader = false;
-					DOTween.Play(gameObject);	
+					DOTween.Play(transform);	
 				}
 			}
 		}

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using EduUtils.Interface.InterfacePlayList;
@@ -7,17 +8,16 @@ public class BirdieTests
 {
     static float BirdY { get { return Play.Find("bird").transform.position.y; } }
 
-    [Fact]
-    public void BirdFliesThroughEveryGapAndAway()
+    // Flies the bird until the condition holds or it crashes; returns where it last was.
+    static Vector3 Fly(Func<bool> until)
     {
-        Play.Start("Birdie_L2");
         StandIn.Pointer = new Vector3(-5, 3);
         float last = BirdY;
         bool pressed = false;
         Vector3 bird = Vector3.zero;
         Assert.True(Play.Until(() =>
         {
-            if (Play.Over) return true;
+            if (until()) return true;
             // aims at the gap of the next gate ahead; presses when the bird is slower upward than that asks
             bird = Play.Find("bird").transform.position;
             float speed = (bird.y - last) / 0.02f;
@@ -31,9 +31,28 @@ public class BirdieTests
         }, 10));
         StandIn.Release();
         StandIn.Frame();
+        return bird;
+    }
+
+    [Fact]
+    public void BirdFliesThroughEveryGapAndAway()
+    {
+        Play.Start("Birdie_L2");
+        Vector3 bird = Fly(() => Play.Over);
         Assert.Equal("SUCCESS", Play.Result);
         Assert.Contains("goodFX", Play.Sounds);
         Assert.True(bird.x > 9 && bird.y > 7); // flown off along its path
+        Assert.Empty(Play.Exceptions);
+    }
+
+    [Fact]
+    public void BirdLeftFallingJustBeforeTheMapEndsLoses()
+    {
+        Play.Start("Birdie_L2");
+        Fly(() => Play.Find("map").transform.position.x < -127);
+        Assert.True(Play.Until(() => Play.Over, 3));
+        Assert.Equal("FAIL", Play.Result);
+        Assert.DoesNotContain("goodFX", Play.Sounds);
         Assert.Empty(Play.Exceptions);
     }
 

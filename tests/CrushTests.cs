@@ -81,6 +81,15 @@ public class CrushTests
     }
 
     [Fact]
+    public void CandiesLandOnTheirCellsUnderAScaledGrid()
+    {
+        Play.Start("Crush", seed: 1);
+        Play.Find("grid").transform.localScale = new Vector3(0.8f, 0.8f, 1);
+        Assert.True(Settled().Cast<string>().All(s => s != null)); // the first lines explode and the candies above them fall
+        Assert.Empty(Play.Exceptions);
+    }
+
+    [Fact]
     public void SwapWithoutALineLeavesBothCandies()
     {
         Play.Start("Crush", seed: 2);

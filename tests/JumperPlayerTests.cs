@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using EduUtils.Interface;
 using EduUtils.Interface.InterfacePlayList;
 using Xunit;
 
@@ -74,6 +75,23 @@ public class JumperPlayerTests
         Assert.Equal("platform0", Jump());
         Play.Wait(6);
         Assert.Equal("platform1", Jump());
+        Assert.Empty(Play.Exceptions);
+    }
+
+    [Fact]
+    public void MovingPlatformWaitsWhileTheLoadingScreenShows()
+    {
+        Play.Start("Jumper_L1");
+        Transform moving = Play.Find("platform3").transform;
+        GameObject loading = new GameObject("loading");
+        loading.AddComponent<LoadingScreen>();
+        Play.Wait(0.1f);
+        float x = moving.position.x;
+        Play.Wait(1);
+        Assert.Equal(x, moving.position.x);
+        UnityEngine.Object.Destroy(loading);
+        Play.Wait(0.1f);
+        Assert.NotEqual(x, moving.position.x);
         Assert.Empty(Play.Exceptions);
     }
 

@@ -54,6 +54,20 @@ public class OrbitalShooterTests
     }
 
     [Fact]
+    public void SecondShotIntoAnOrbiterBeingRemovedIsNotCountedAgain()
+    {
+        Play.Start("OrbitalShooter", seed: 2);
+        GameObject target = Target(true);
+        Vector3 p = target.transform.position;
+        Host.Click(p + new Vector3(0.75f, 0.4f)); // beside it: the shot only grazes it
+        Play.Wait(0.48f);
+        Play.Click(target);
+        Play.Wait(1);
+        Assert.Single(Play.Sounds, "goodFX");
+        Assert.Empty(Play.Exceptions);
+    }
+
+    [Fact]
     public void ThreeOrbitersOfAnotherNumberCostAllLives()
     {
         Play.Start("OrbitalShooter", hard: true, seed: 2);

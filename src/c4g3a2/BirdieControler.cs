@@ -98,6 +98,7 @@ public class BirdieControler : MainGameScript
 
     public void doneGame()
     {
+        if (alreadyEnded) return;
         body.isKinematic = true;
         sManager.Play(goodFXClip);
         UnityEngine.Debug.Log("End game good start anim");

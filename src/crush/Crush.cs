@@ -340,7 +340,7 @@ public class Crush : MainGameScript
 		                CrushCandyElement temp=element;
 		                
 		                element.transform.
-		                DOBlendableMoveBy(Vector3.zero-element.transform.localPosition, 
+		                DOBlendableLocalMoveBy(Vector3.zero-element.transform.localPosition, 
 		                                               timeCalc.calcTime(element.transform.localPosition, Vector3.zero)).SetEase(Ease.Linear).OnComplete(
 		                    delegate() {
 		                        			doneFall(temp);

@@ -79,11 +79,6 @@ namespace DG.Tweening
         }
 
         // Relative and additive: each update adds the change of progress times byValue.
-        public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
-        {
-            return Make(target, duration, () => { float last = 0; return x => { target.position = target.position + byValue * (x - last); last = x; }; });
-        }
-
         public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
         {
             return Make(target, duration, () => { float last = 0; return x => { target.localPosition = target.localPosition + byValue * (x - last); last = x; }; });

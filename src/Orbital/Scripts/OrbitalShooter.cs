@@ -240,7 +240,7 @@ public class OrbitalShooter : MainGameScript
 				}
 			}
 
-			if (j >= 10)
+			if (!running && ++j >= 10)
 			{
 				if (tweenIn)
 				{
@@ -293,6 +293,7 @@ public class OrbitalShooter : MainGameScript
 			fx.transform.position = eventTarget.gameObject.transform.position;
 			fx.GetComponent<ParticleSystemCleaner>().ParticleSystemDone += checkDone;
 			StartCoroutine(removeOrbiter(eventTarget.gameObject, 0.5f));
+			eventTarget.GetComponent<Collider2D>().enabled = false;
 			eventTarget.gameObject.transform.DOPause();
 
 			sManager.Play(goodFXClip);

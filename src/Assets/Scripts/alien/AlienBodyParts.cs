@@ -209,7 +209,6 @@ public class AlienBodyParts : MainGameScript {
 		}else{
 			Debug.Log("bad click");
 			clickedWr.Add(target.transform);
-			sManager.Play(badFXClip);
 		}
 	}
 

@@ -289,6 +289,7 @@ public class BubbleMatch : MainGameScript
         List<BubblePair> pairsToRemove = new List<BubblePair>();
         foreach (BubblePair pair in pairsToCheck)
         {
+            if (currentGoodIndex == BUBBLES_TO_COLLECT) break;
             if (pair.tween1.Elapsed() >= pair.tween1.Duration() / 2 || pair.tween2.Elapsed() >= (pair.tween1.Duration() / 2))
             {
                 Vector3 point = pair.bubble1.gameObject.transform.position;
