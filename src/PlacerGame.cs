@@ -119,7 +119,7 @@ public class PlacerGame : MainGameScript {
 	private void replaySound(GameObject target, MouseEventType type) {
 		if (!canClick)
 			return;
-		if (type == MouseEventType.CLCK) {
+		if (type == MouseEventType.CLICK) {
 			if(playlist.isPlaying)
 				playlist.StopCurrent ();
 			playlist.Play ();
@@ -127,7 +127,7 @@ public class PlacerGame : MainGameScript {
 	}
 
 	private void cellClick(GameObject target, MouseEventType type) {
-		if (type == MouseEventType.CLCK && this.canClick) {
+		if (type == MouseEventType.CLICK && this.canClick) {
 			this.sManager.Play (this.clickFXClip);
 			if (target.transform.childCount > 0) {
 				//full
@@ -143,7 +143,7 @@ public class PlacerGame : MainGameScript {
 	}
 
 	private void itemClick(GameObject target, MouseEventType type) {
-		if (type == MouseEventType.CLCK && this.canClick) {
+		if (type == MouseEventType.CLICK && this.canClick) {
 			this.sManager.Play (this.clickFXClip);
 			if (target.transform.parent != null) {
 				//selected an object already on the grid

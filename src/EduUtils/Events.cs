@@ -8,14 +8,7 @@ namespace EduUtils.Events
         DOWN,
         UP,
         CLICK,
-        DOUBLE_CLICK,
-        MouseDown = DOWN,
-        OnMouseDown = DOWN,
-        MOUSE_PRESSED = DOWN,
-        MOUSE_UP = UP,
-        MOUSE_CLICK = CLICK,
-        CLCK = CLICK,
-        OnClick = CLICK
+        DOUBLE_CLICK
     }
 
     public class GenericMouseEvent<T> : MonoBehaviour

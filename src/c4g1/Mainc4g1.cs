@@ -81,7 +81,7 @@ public class Mainc4g1 : MainGameScript
 
     private void clickCheck(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
             if (!stageCanClick || clickedAlready.Contains(target.gameObject)) { return; }
             clickedAlready.Add(target.gameObject);
@@ -177,7 +177,7 @@ public class Mainc4g1 : MainGameScript
     private void formaCheck(GameObject target, MouseEventType type)
     {
         if (!canClick) { return; }
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
 
             if (int.Parse(target.name) + 1 == curNrArr[curr])

@@ -82,7 +82,7 @@ public class Crush : MainGameScript
 
 		private void cellClick(GameObject target, MouseEventType type)
 		{
-			if (type==MouseEventType.MOUSE_CLICK && game_enabled)
+			if (type==MouseEventType.CLICK && game_enabled)
 			{
 				CrushCandyElement clicked=target.GetComponentInChildren<CrushCandyElement>();
 				if (clicked!=null && !clicked.isFalling && !clicked.isBlocking)

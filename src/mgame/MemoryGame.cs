@@ -116,7 +116,7 @@ public class MemoryGame : MainGameScript
     private void doCardClick(GameObject targetGameObject, MouseEventType type)
     {
         if (!canClick || clickedAlready.Contains(targetGameObject)) { return; }
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
             sManager.Play(clickFXClip);
             if (selectedCards == null)

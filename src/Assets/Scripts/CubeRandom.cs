@@ -60,7 +60,7 @@ public class CubeRandom : MainGameScript {
         if (!Glob12.canClick) {
             return;
         }
-        if (type == MouseEventType.OnMouseDown) {
+        if (type == MouseEventType.DOWN) {
             if (curSound != null) {
                 curSound.Stop();
             }

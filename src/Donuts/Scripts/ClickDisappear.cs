@@ -19,7 +19,7 @@ public class ClickDisappear : MonoBehaviour
 
     void eltunik(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.OnMouseDown)
+        if (type == MouseEventType.DOWN)
         {
             sManager.Play(clickFXClip);
             gameObject.SetActive(false);

@@ -83,7 +83,7 @@ public class TheFruitieGame : MainGameScript {
 
 	private void fruitClick(GameObject fruitObject,MouseEventType type)
 	{
-		if (type == MouseEventType.MOUSE_PRESSED) {
+		if (type == MouseEventType.DOWN) {
 			Fruit fr = fruitObject.GetComponent<Fruit> ();
             float toBarY = bar.position.y + (proggresBarIncreaseRate * fr.pointValue);
             if (toBarY > 0)

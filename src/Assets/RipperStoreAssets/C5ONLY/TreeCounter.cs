@@ -137,7 +137,7 @@ public class TreeCounter : MainGameScript {
 
 	private void keyMouseHandler (GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MOUSE_PRESSED && this.canClick) {
+		if (type == MouseEventType.DOWN && this.canClick) {
 			if (activeKeys.IndexOf (target) + 1 == checkerNumbers [currentBox]) {
 				Debug.Log ("Good click!");
 				sManager.Play (goodFXClip);

@@ -161,7 +161,7 @@ public class mainC5G2 : MainGameScript {
 
 	private void keyMouseHandler(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MOUSE_PRESSED && this.canClick && !clickedAlready.Contains(target)) {
+		if (type == MouseEventType.DOWN && this.canClick && !clickedAlready.Contains(target)) {
 			if (activeKeys.IndexOf (target) + 1 == firstNr + secondNr) {
 				Debug.Log ("ok");
 				GameObject g = (GameObject)Instantiate (effect);

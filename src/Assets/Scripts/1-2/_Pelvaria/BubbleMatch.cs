@@ -148,7 +148,7 @@ public class BubbleMatch : MainGameScript
     void bubbleClick(GameObject myTarget, MouseEventType type)
     {
 
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
             if (canClick)
             {

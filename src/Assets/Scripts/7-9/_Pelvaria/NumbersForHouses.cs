@@ -104,7 +104,7 @@ public class NumbersForHouses : MainGameScript
 
     void circleClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
             if (clickedWrong.Contains(target.transform) || !this.canClick)
                 return;

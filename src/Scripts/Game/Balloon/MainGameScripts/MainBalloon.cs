@@ -113,7 +113,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			if (curSound != null)
 			{
@@ -295,7 +295,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			if ((comparision == 0 && currentBalloon.Count < totalBalloon.Count) || (comparision == 1 && currentBalloon.Count == totalBalloon.Count) || (comparision == 2 && currentBalloon.Count > totalBalloon.Count)) 
 			{
@@ -341,7 +341,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			nano.GetComponent<ObjectSequence>().CurrentChildIndex = 1;
 			if (bNr < 0)
@@ -372,7 +372,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			bNr--;
 			if (bNr > -1)
@@ -401,7 +401,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			
 			brarilin.GetComponent<ObjectSequence>().CurrentChildIndex = 1;
@@ -434,7 +434,7 @@ public class MainBalloon : MainGameScript
 		{
 			return;
 		}
-		if (type == MouseEventType.MOUSE_UP) 
+		if (type == MouseEventType.UP) 
 		{
 			bNr--;
 			if (bNr > -1)

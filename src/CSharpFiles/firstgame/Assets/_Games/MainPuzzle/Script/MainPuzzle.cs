@@ -154,7 +154,7 @@ public class MainPuzzle : MainGameScript
             return;
         }
 
-        if (type == MouseEventType.OnClick)
+        if (type == MouseEventType.CLICK)
         {
             if (curSound != null)
             {
@@ -294,7 +294,7 @@ public class MainPuzzle : MainGameScript
             return;
         }
 
-        if (type == MouseEventType.OnClick)
+        if (type == MouseEventType.CLICK)
         {
             int targetName = int.Parse(target.name);
 
@@ -567,7 +567,7 @@ public class MainPuzzle : MainGameScript
             return;
         }
 
-        if (type == MouseEventType.OnClick)
+        if (type == MouseEventType.CLICK)
         {
             if (counter == 0)
             {
@@ -620,7 +620,7 @@ public class MainPuzzle : MainGameScript
             return;
         }
 
-        if (type == MouseEventType.OnClick)
+        if (type == MouseEventType.CLICK)
         {
             string targ = target.name.Substring(this.name.Length + 3);
             {
