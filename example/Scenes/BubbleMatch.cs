@@ -4,7 +4,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // Assets/Scripts/1-2/_Pelvaria/BubbleMatch.cs with Bubble: bubbles of nine kinds (0..3 and 4..7 grow by
+    // BubbleMatch.cs with Bubble: bubbles of nine kinds (0..3 and 4..7 grow by
     // merging, 8 is the final one) rise from below; two merging bubbles zapp. A bubble's collider is half the
     // game's least distance between two resting bubbles, so that resting bubbles never overlap.
     public static void BubbleMatch()

@@ -3,7 +3,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // CSharpFiles/.../MainPuzzle.cs: four pictures "0".."8" on blue slots, the voice "pictureN"; the named one breaks
+    // MainPuzzle.cs: four pictures "0".."8" on blue slots, the voice "pictureN"; the named one breaks
     // into pieces picP_pieceK (prefix as long as "MainPuzzle") that go on their places levelL_place_K (three more).
     public static void MainPuzzle()
     {

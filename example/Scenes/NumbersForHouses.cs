@@ -3,7 +3,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // Assets/Scripts/7-9/_Pelvaria/NumbersForHouses.cs: ten numbered circles (a sequence of the numbers 0..9)
+    // NumbersForHouses.cs: ten numbered circles (a sequence of the numbers 0..9)
     // below, ten bubbles (the houses' numbers go there) on ten rocks above; easy keeps the middle five.
     public static void NumbersForHouses()
     {

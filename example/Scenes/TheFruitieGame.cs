@@ -4,7 +4,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // Example_2/Scripts: TheFruitieGame with FruitTree and Fruit. The holder carries tree0 on screen and trees 1
+    // TheFruitieGame.cs with FruitTree and Fruit. The holder carries tree0 on screen and trees 1
     // and 2 one screen (19.72) to the right; each tree holds fruits that grow (StartGrow, 10 s, then doneAnim),
     // one a row so that a bird takes only the fruit at its height: good ones raise the bar, rotten ones lower it.
     // The bar on the left starts at -5 and is full at 0. The camera's ScreenOverlay starts clear.

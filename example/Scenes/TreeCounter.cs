@@ -6,7 +6,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // Assets/RipperStoreAssets/C5ONLY/TreeCounter.cs: ten trees (4 kinds), the two kinds asked, three boxes that
+    // TreeCounter.cs: ten trees (4 kinds), the two kinds asked, three boxes that
     // light in turn with their numbers, number keys 1..10 under one parent, a circling sparkle for a solved question.
     public static void TreeCounter()
     {

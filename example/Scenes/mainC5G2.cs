@@ -4,7 +4,7 @@ using static Build;
 
 public static partial class Scenes
 {
-    // Assets/RipperStoreAssets/C5ONLY/mainC5G2.cs: two groups of trees (4 kinds) with their numbers, the joined
+    // mainC5G2.cs: two groups of trees (4 kinds) with their numbers, the joined
     // group and its number, number keys 1..10 under one parent.
     public static void mainC5G2()
     {
