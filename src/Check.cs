@@ -39,7 +39,7 @@ public class Check : MainGameScript
         if (type == MouseEventType.CLICK)
 		{
 			//get objectsequence index
-			long num = (long) gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
+			long num = gameObject.GetComponent<ObjectSequence>().CurrentChildIndex;
 
 			//my code
 			if (num == Glob12.correct)

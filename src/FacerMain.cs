@@ -166,7 +166,7 @@ public class FacerMain : MainGameScript
 
         for (UInt32 type = 0; type < 4; type++)
         {
-            for (int j = 0; j < (long)countForType[type]; j++)
+            for (int j = 0; j < countForType[type]; j++)
             { //create faces from prefab
                 var newFace = GameObject.Instantiate(facePrefabs[faceColorRandom.getRandom() - 1]).GetComponent<ObjectSequence>();
 
@@ -262,7 +262,7 @@ public class FacerMain : MainGameScript
                 return;
 
             //move to target, check if the face type and the target type match, and do the tweening
-            if (Array.IndexOf(targets, currentTarget) == (long)currentFace.CurrentChildIndex)
+            if (Array.IndexOf(targets, currentTarget) == currentFace.CurrentChildIndex)
             {
                 var targetLocation = innerTargetPositions[currentTarget.transform.childCount];
 
@@ -401,7 +401,7 @@ public class FacerMain : MainGameScript
         bool allEqual = true;
         for (int i = 0; i < 4; i++)
         {
-            if ((long)countForType[i] != targets[i].transform.childCount)
+            if (countForType[i] != targets[i].transform.childCount)
             {
                 allEqual = false;
             }
@@ -435,7 +435,7 @@ public class FacerMain : MainGameScript
     private void addToolEvent()
     {
         Debug.Log("adding mouse events!");
-        for (int i = 0; i < (long)MAX_PER_CAT; i++)
+        for (int i = 0; i < MAX_PER_CAT; i++)
         {
             tools[i].gameObject.AddComponent<MouseEventSystem>().MouseEvent += handleToolClick;
         }

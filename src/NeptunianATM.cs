@@ -90,7 +90,7 @@ public class NeptunianATM : MainGameScript {
 		} else {
 			Debug.Log("Good click!");
 			canClick = false;
-			var effect = Instantiate(effectPrefab) as ParticleSystemCleaner;
+			var effect = Instantiate(effectPrefab);
 			effect.ParticleSystemDone += goodEffectDone;
 			sManager.Play(goodFXClip);
 		}

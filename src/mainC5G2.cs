@@ -164,7 +164,7 @@ public class mainC5G2 : MainGameScript {
 		if (type == MouseEventType.DOWN && this.canClick && !clickedAlready.Contains(target)) {
 			if (activeKeys.IndexOf (target) + 1 == firstNr + secondNr) {
 				Debug.Log ("ok");
-				GameObject g = (GameObject)Instantiate (effect);
+				GameObject g = Instantiate (effect);
 				g.transform.position = number3.transform.position;
 				sManager.Play (goodFXClip);
 				number3.gameObject.SetActive (true);

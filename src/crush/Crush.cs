@@ -289,7 +289,7 @@ public class Crush : MainGameScript
 		    {	
 		        foreach (CrushCandyElement element in explodeItems)
 		        {
-		            (element as BrarilinCrushElement).Explode();
+		            element.Explode();
 		            
 		            (element as BrarilinCrushElement).explosionEvent.AnimDone+=removeMe;
 		        }

@@ -250,7 +250,7 @@ public class MemoryGame : MainGameScript
 
     private ParticleSystemCleaner addBubbles(Vector3 position)
     {
-        GameObject go = (GameObject)GameObject.Instantiate(bubblePrefab, position, new Quaternion());
+        GameObject go = GameObject.Instantiate(bubblePrefab, position, new Quaternion());
         return go.GetComponent<ParticleSystemCleaner>();
     }
 }

@@ -233,7 +233,7 @@ public class MainTooth : MainGameScript {
 				//battyogas
 
 				place = target;
-				GameObject efx = Instantiate(joEffect) as GameObject;
+				GameObject efx = Instantiate(joEffect);
 				efx.transform.position = new Vector3(curObj.transform.position.x,curObj.transform.position.y);
 
 				sManager.Play(goodFXClip);
@@ -259,7 +259,7 @@ public class MainTooth : MainGameScript {
 				clickedAlready.Add(target.gameObject);
 				place = target;
 				
-				GameObject efx = Instantiate(rosszEffect) as GameObject;
+				GameObject efx = Instantiate(rosszEffect);
 				efx.transform.position = new Vector3(curObj.transform.position.x,curObj.transform.position.y);
 				sManager.Play(goodFXClip);
 				Invoke("popUp1",0.95f);
