@@ -14,8 +14,8 @@ public class OrbitalShooter : MainGameScript
 
 	Randomizer orbiterRandom = new Randomizer(1, 9, true);
 	Randomizer orbiterTypeRandom = new Randomizer(1, 100, true);
-	Randomizer timeRandom1 = new Randomizer(1, 40, true);
-	Randomizer timeRandom2 = new Randomizer(1, 26, true);
+	Randomizer timeRandom1 = new Randomizer(1, MAX_TIME_1, true);
+	Randomizer timeRandom2 = new Randomizer(1, MAX_TIME_2, true);
 
 	const int ORBITER_ADD_INTERVAL = 10;
 	const int START_WITH = 10;
