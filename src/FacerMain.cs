@@ -449,9 +449,9 @@ public class FacerMain : MainGameScript
         var tool = target.GetComponent<_2dxFX_GrayScale>();
         if (tool != currentTool)
         {
-            foreach (var thotal in tools)
+            foreach (var t in tools)
             {
-                thotal.enabled = true;
+                t.enabled = true;
             }
 
             tool.enabled = false;

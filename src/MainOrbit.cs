@@ -135,8 +135,8 @@ public class MainOrbit : MainGameScript {
 	}
 
 
-	void stopIt(int basszamMeg){
-		if (basszamMeg == 3) {
+	void stopIt(int waypointIndex){
+		if (waypointIndex == 3) {
 			lentiBolygok[curNr].GetComponent<DOTweenPath>().DOPause();
 			lentiBolygok[curNr].GetComponent<Blinker>().startBlink();
 			canClick = true;
@@ -236,7 +236,7 @@ public class MainOrbit : MainGameScript {
 						if(selectedBolygo.name == fentiBolygokMijl[i].name){
 							lentiBolygok[i].SetActive(true);
 							lentiBolygok[i].GetComponent<DOTweenPath>().DOPlay();
-							lentiBolygok[i].GetComponent<DOTweenPath>().GetTween().OnWaypointChange(hooo);
+							lentiBolygok[i].GetComponent<DOTweenPath>().GetTween().OnWaypointChange(stopPlaced);
 							myNr = i;
 						}
 
@@ -248,7 +248,7 @@ public class MainOrbit : MainGameScript {
 						if(selectedBolygo.name == fentiBolygokMare[i].name){
 							lentiBolygok[i].SetActive(true);
 							lentiBolygok[i].GetComponent<DOTweenPath>().DOPlay();
-							lentiBolygok[i].GetComponent<DOTweenPath>().GetTween().OnWaypointChange(hooo);
+							lentiBolygok[i].GetComponent<DOTweenPath>().GetTween().OnWaypointChange(stopPlaced);
 							myNr = i;
 						}
 					}
@@ -274,8 +274,8 @@ public class MainOrbit : MainGameScript {
 		}
 	}
 
-	void hooo(int shit){
-		if (shit == 3) {
+	void stopPlaced(int waypointIndex){
+		if (waypointIndex == 3) {
 			lentiBolygok [myNr].GetComponent<DOTweenPath> ().DOPause ();
 
 			clickedAlreadyOrbitRossz = new List<Transform> ();

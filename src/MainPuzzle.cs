@@ -573,38 +573,38 @@ public class MainPuzzle : MainGameScript
             {
                 foreach (GameObject pie in puzzleSmallLvl1)
                 {
-                    var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                    mtGodSpriteScript._ColorR = 0f;
-                    mtGodSpriteScript._ColorG = 0f;
-                    mtGodSpriteScript._ColorB = 0f;
+                    var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                    pieceColor._ColorR = 0f;
+                    pieceColor._ColorG = 0f;
+                    pieceColor._ColorB = 0f;
                 }
             }
             else if (counter == 1)
             {
                 foreach (GameObject pie in puzzleSmallLvl2)
                 {
-                    var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                    mtGodSpriteScript._ColorR = 0f;
-                    mtGodSpriteScript._ColorG = 0f;
-                    mtGodSpriteScript._ColorB = 0f;
+                    var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                    pieceColor._ColorR = 0f;
+                    pieceColor._ColorG = 0f;
+                    pieceColor._ColorB = 0f;
                 }
             }
             else
             {
                 foreach (GameObject pie in puzzleSmallLvl3)
                 {
-                    var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                    mtGodSpriteScript._ColorR = 0f;
-                    mtGodSpriteScript._ColorG = 0f;
-                    mtGodSpriteScript._ColorB = 0f;
+                    var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                    pieceColor._ColorR = 0f;
+                    pieceColor._ColorG = 0f;
+                    pieceColor._ColorB = 0f;
                 }
             }
 
-            var cSharpSpriteScript = target.GetComponent<_2dxFX_ColorRGB>();
+            var selectedColor = target.GetComponent<_2dxFX_ColorRGB>();
 
-            cSharpSpriteScript._ColorR = 0.2f;
-            cSharpSpriteScript._ColorG = 0.2f;
-            cSharpSpriteScript._ColorB = 0.2f;
+            selectedColor._ColorR = 0.2f;
+            selectedColor._ColorG = 0.2f;
+            selectedColor._ColorB = 0.2f;
 
             curNr = target.name.Substring(this.name.Length);
             currPiece = target;
@@ -630,30 +630,30 @@ public class MainPuzzle : MainGameScript
                     {
                         foreach (GameObject pie in puzzleSmallLvl1)
                         {
-                            var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                            mtGodSpriteScript._ColorR = 0f;
-                            mtGodSpriteScript._ColorG = 0f;
-                            mtGodSpriteScript._ColorB = 0f;
+                            var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                            pieceColor._ColorR = 0f;
+                            pieceColor._ColorG = 0f;
+                            pieceColor._ColorB = 0f;
                         }
                     }
                     else if (counter == 1)
                     {
                         foreach (GameObject pie in puzzleSmallLvl2)
                         {
-                            var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                            mtGodSpriteScript._ColorR = 0f;
-                            mtGodSpriteScript._ColorG = 0f;
-                            mtGodSpriteScript._ColorB = 0f;
+                            var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                            pieceColor._ColorR = 0f;
+                            pieceColor._ColorG = 0f;
+                            pieceColor._ColorB = 0f;
                         }
                     }
                     else
                     {
                         foreach (GameObject pie in puzzleSmallLvl3)
                         {
-                            var mtGodSpriteScript = pie.GetComponent<_2dxFX_ColorRGB>();
-                            mtGodSpriteScript._ColorR = 0f;
-                            mtGodSpriteScript._ColorG = 0f;
-                            mtGodSpriteScript._ColorB = 0f;
+                            var pieceColor = pie.GetComponent<_2dxFX_ColorRGB>();
+                            pieceColor._ColorR = 0f;
+                            pieceColor._ColorG = 0f;
+                            pieceColor._ColorB = 0f;
                         }
                     }
 

@@ -131,7 +131,7 @@ public class BrarilinJumperChar : MainGameScript {
         
     }
 
-    void HandleTweenEventGameObject(GameObject argumeny)
+    void HandleTweenEventGameObject(GameObject target)
     {
         Debug.Log("end game bad!");
         die((int)GameState.FAIL);           
