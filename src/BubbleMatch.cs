@@ -316,8 +316,7 @@ public class BubbleMatch : MainGameScript
 
                 newBubble.name = "bubble" + bubbles.Count.ToString();
                 newBubble.GetComponent<ObjectSequence>().CurrentChildIndex = index;
-                Vector3 currentPosition = point;
-                newBubble.transform.position = currentPosition;
+                newBubble.transform.position = point;
                 if (!pair.isFinal)
                 {
                     newBubble.GetComponent<ObjectSequence>().CurrentChild.transform.DOShakePosition(10f, new Vector3(0.1f, 0f), 1, 90, false, true).SetEase(Ease.Linear).SetLoops(-1);

@@ -250,8 +250,7 @@ public class MainDressCode : MainGameScript
                     }
                     else if (zone[0].GetComponent<ObjectSequence>().CurrentChildIndex != 2)
                     {
-                        int lc = lifeHUD.decreaseLifes();
-                        if (lc == 0)
+                        if (lifeHUD.decreaseLifes() == 0)
                         {
                             Debug.Log("end game bad!");
                             die((int)GameState.FAIL);
@@ -288,8 +287,7 @@ public class MainDressCode : MainGameScript
                     }
                     else if (zone[1].GetComponent<ObjectSequence>().CurrentChildIndex != 2)
                     {
-                        int lc = lifeHUD.decreaseLifes();
-                        if (lc == 0)
+                        if (lifeHUD.decreaseLifes() == 0)
                         {
                             Debug.Log("end game bad!");
                             die((int)GameState.FAIL);
@@ -326,8 +324,7 @@ public class MainDressCode : MainGameScript
                     }
                     else if (zone[2].GetComponent<ObjectSequence>().CurrentChildIndex != 2)
                     {
-                        int lc = lifeHUD.decreaseLifes();
-                        if (lc == 0)
+                        if (lifeHUD.decreaseLifes() == 0)
                         {
                             Debug.Log("end game bad!");
                             die((int)GameState.FAIL);
